@@ -39,6 +39,7 @@ namespace Weldania.Video.Subtitles.Serialize
 
     /// <summary>
     /// 任务听选
+    /// A time range a member selected to work on, checked against subtitles by IsValid.
     /// </summary>
     [ProtoContract]
     public class SegmentSelectData
@@ -88,6 +89,7 @@ namespace Weldania.Video.Subtitles.Serialize
 
     /// <summary>
     /// 任务合并听选
+    /// All selections for one video, used to decide whether an account may edit a given subtitle.
     /// </summary>
     [ProtoContract]
     public class TeamWorkMergeSelectData
