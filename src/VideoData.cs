@@ -396,7 +396,7 @@ namespace Weldania.Video.Subtitles.Serialize
         /// <summary>
         /// 字体颜色
         /// </summary>
-        [ProtoMember(15)]
+        [ProtoMember(15, IsRequired = true)]
         public int FontColor { set; get; }
 
         /// <summary>

@@ -40,22 +40,25 @@ namespace Weldania.Video.Subtitles.Serialize.Tests
             AccountData account = new AccountData();
             account.Videos.Add(video);
             account.Videos.Add(new VideoData() { VideoId = "v2", FontColor = 0x112233 });
+            account.Videos.Add(new VideoData() { VideoId = "v3", FontColor = 0 });
             AccountData loadedAccount = ProtoBufHelper.DeSerialize<AccountData>(ProtoBufHelper.Serialize(account));
-            Assert.Equal(2, loadedAccount.Videos.Count);
+            Assert.Equal(3, loadedAccount.Videos.Count);
             Assert.Equal("Hello", loadedAccount.Videos[0].Find("s1")["en"].Value);
             Assert.Equal(0x112233, loadedAccount.Videos[1].FontColor);
+            Assert.Equal(0, loadedAccount.Videos[2].FontColor);
         }
 
         [Fact]
         public void TeamDataRoundTrip()
         {
-            TeamVideoData team = new TeamVideoData() { VideoId = "t1", Account = "owner", Url = "http://example.invalid/v" };
+            TeamVideoData team = new TeamVideoData() { VideoId = "t1", Account = "owner", Url = "http://example.invalid/v", FontColor = 0 };
             SegmentData seg = new SegmentData() { Id = "g1", Start = 0, End = 10 };
             seg.Add(new SegmentMemberData() { Account = "ann", Status = 2, Reply = "ok" });
             seg.Add(new SegmentMemberData() { Account = "bob", Status = 0 });
             team.Segments = new List<SegmentData>() { seg, new SegmentData() { Id = "g2", Start = 10, End = 20 } };
             TeamVideoData loadedTeam = ProtoBufHelper.DeSerialize<TeamVideoData>(ProtoBufHelper.Serialize(team));
             Assert.Equal("owner", loadedTeam.Account);
+            Assert.Equal(0, loadedTeam.FontColor);
             Assert.Equal("http://example.invalid/v", loadedTeam.Url);
             Assert.Equal(2, loadedTeam.Segments.Count);
             Assert.Equal("ok", loadedTeam.Find("g1").Members[0].Reply);
