@@ -5,7 +5,7 @@ using Xunit;
 namespace Weldania.Video.Subtitles.Serialize.Tests
 {
     /// <summary>
-    /// Jobs 12 to 16: video marks, the uploaded audio buffer, Base64 text, ids and the picker label.
+    /// Video marks, the uploaded audio buffer, Base64 text, ids and the picker label.
     /// </summary>
     public class MarkAndHelperTests : IDisposable
     {

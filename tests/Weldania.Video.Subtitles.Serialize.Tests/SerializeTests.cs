@@ -5,7 +5,7 @@ using Xunit;
 namespace Weldania.Video.Subtitles.Serialize.Tests
 {
     /// <summary>
-    /// Jobs 1 to 3: contracts saved with ProtoBufHelper and read back.
+    /// Contracts saved with ProtoBufHelper and read back.
     /// </summary>
     public class SerializeTests
     {

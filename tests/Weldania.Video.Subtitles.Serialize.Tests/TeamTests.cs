@@ -5,7 +5,7 @@ using Xunit;
 namespace Weldania.Video.Subtitles.Serialize.Tests
 {
     /// <summary>
-    /// Jobs 8 to 11: team segments, members, a member's or reviewer's copy, and selections.
+    /// Team segments, members, a member's or reviewer's copy, and selections.
     /// </summary>
     public class TeamTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace Weldania.Video.Subtitles.Serialize.Tests
 {
     /// <summary>
-    /// Jobs 4 to 7: editing a video's subtitles, bilingual text, attachments and edit rights.
+    /// Editing a video's subtitles, bilingual text, attachments and edit rights.
     /// </summary>
     public class VideoDataTests
     {
