@@ -175,7 +175,7 @@ namespace Weldania.Video.Subtitles.Serialize
         /// </summary>
         public List<ClipData> GetEditableClips(string member)
         {
-           List<ClipData> segments = new List<ClipData>();
+            List<ClipData> clips = new List<ClipData>();
             // No segments gives an empty list, never null, which IsTimeEditable then treats as no
             // editable time.
             if (Segments != null)
@@ -188,14 +188,14 @@ namespace Weldania.Video.Subtitles.Serialize
                         {
                             if (mem.Account == member && mem.Status>0)
                             {
-                                segments.Add(new ClipData() { Start = seg.Start, End = seg.End });
+                                clips.Add(new ClipData() { Start = seg.Start, End = seg.End });
                             }
                         }
                     }
                 }
 
             }
-            return segments;
+            return clips;
         }
 
         /// <summary>
