@@ -20,6 +20,7 @@ namespace Weldania.Video.Subtitles.Serialize
 
         ///  <summary>
         ///  保存数据
+        ///  </summary>
         ///  <returns></returns>
         public unsafe static bool SavePcmData(byte[] data,string pcmPath,string spectrumPath)
         {
